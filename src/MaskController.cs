@@ -1,0 +1,42 @@
+using UnityEngine;
+
+public class MaskController : MonoBehaviour
+{
+    [Header("Fırlatma Ayarları")]
+    // Not pickable for this long after a throw or a drop, so the diver who let it go doesn't take it back at once.
+    public float pickupDelay = 0.25f;
+
+    public bool isAttached;
+    public bool isPickable = true;
+
+    private Rigidbody2D rb;
+
+    void Awake()
+    {
+        rb = GetComponent<Rigidbody2D>();
+    }
+
+    public void AttachToPlayer(Transform point)
+    {
+        isAttached = true;
+        rb.isKinematic = true;
+        rb.linearVelocity = Vector2.zero;
+        transform.parent = point;
+        transform.localPosition = Vector3.zero;
+    }
+
+    public void Throw(Vector2 force)
+    {
+        isAttached = false;
+        isPickable = false;
+        transform.parent = null;
+        rb.isKinematic = false;
+        rb.AddForce(force, ForceMode2D.Impulse);
+        Invoke("BecomePickable", pickupDelay);
+    }
+
+    void BecomePickable()
+    {
+        isPickable = true;
+    }
+}

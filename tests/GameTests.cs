@@ -85,7 +85,7 @@ public class GameTests
     [Fact]
     public void CarriedMaskStaysWithItsDiverUntilThrownToTheOther()
     {
-        Play(0.1f);
+        Play(0.1f, "e");
         var mask = Diver(1).currentMask;
         Diver(2).transform.position = At("Diver 1");
         Play(0.1f);
@@ -122,7 +122,7 @@ public class GameTests
         Assert.Contains("Diver 1 plays hurt", Play(0.1f, "d"));
         Assert.False(Diver(1).currentMask);
         Assert.True(Body(1).linearVelocity.y > 13 && Body(1).linearVelocity.x < 1);
-        Diver(1).transform.position = At("Enemy") + new Vector3(0, 0.9f);
+        Diver(1).transform.position = At("Enemy");
         Assert.DoesNotContain("hurt", Play(0.2f, "d"));
         Play(0.3f, "d");
         Assert.Equal(5, Body(1).linearVelocity.x);

@@ -3,7 +3,7 @@ using UnityEngine;
 public class MaskController : MonoBehaviour
 {
     [Header("Fırlatma Ayarları")]
-    // Not pickable for this long after a throw or a drop, so the diver who let it go doesn't take it back at once.
+    // Seconds after a throw or drop before the mask can be picked up again.
     public float pickupDelay = 0.25f;
 
     public bool isAttached;

@@ -8,7 +8,7 @@ public class Keyboard
     public static readonly Keyboard current = new();
     internal HashSet<string> held = new(), before = new();
 
-    // Holds these keys (named as in binding paths) and releases the rest.
+    // Holds these keys and releases the rest.
     public void Hold(params string[] keys) => held = new(keys);
 }
 

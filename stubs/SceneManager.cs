@@ -5,10 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine.SceneManagement;
 
-public struct Scene(int buildIndex)
-{
-    public int buildIndex = buildIndex;
-}
+public record struct Scene(int buildIndex);
 
 public static class SceneManager
 {

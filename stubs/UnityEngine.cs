@@ -62,8 +62,7 @@ public static class Mathf
 
 public static class Random
 {
-    static readonly System.Random random = new();
-    public static float Range(float min, float max) => min + (float)random.NextDouble() * (max - min);
+    public static float Range(float min, float max) => min + System.Random.Shared.NextSingle() * (max - min);
 }
 
 public static class Time
@@ -116,8 +115,7 @@ public class GameObject : Object
     {
         var component = new T { gameObject = this, name = name };
         components.Add(component);
-        (component as MonoBehaviour)?.Send("Awake");
-        (component as MonoBehaviour)?.Send("OnEnable");
+        if (component is MonoBehaviour m) { m.Send("Awake"); m.Send("OnEnable"); }
         return component;
     }
 }

@@ -5,18 +5,21 @@ public class CameraShake : MonoBehaviour
 {
 public static CameraShake Instance; // Tüm scriptlerden erişebilmek için static kullanıyoruz.
 
+    private Vector3 originalPos;
+    private int shakes; // running shakes
+
     void Awake()
     {
         if (Instance == null) Instance = this;
     }
 
     /// <summary>
-    /// Jitters the local position every frame for duration seconds, then restores the position
-    /// saved at the start. Z never changes.
+    /// Jitters the local position every frame for duration seconds, then the last shake to end
+    /// restores the position saved before the first. Z never changes.
     /// </summary>
     public IEnumerator Shake(float duration, float magnitude)
     {
-        Vector3 originalPos = transform.localPosition;
+        if (shakes++ == 0) originalPos = transform.localPosition;
         float elapsed = 0.0f;
 
         while (elapsed < duration)
@@ -24,12 +27,12 @@ public static CameraShake Instance; // Tüm scriptlerden erişebilmek için stat
             float x = Random.Range(-1f, 1f) * magnitude;
             float y = Random.Range(-1f, 1f) * magnitude;
 
-            transform.localPosition = new Vector3(x, y, originalPos.z);
+            transform.localPosition = new Vector3(originalPos.x + x, originalPos.y + y, originalPos.z);
 
             elapsed += Time.deltaTime;
             yield return null;
         }
 
-        transform.localPosition = originalPos; // Sarsıntı bitince kamerayı eski yerine al
+        if (--shakes == 0) transform.localPosition = originalPos; // Sarsıntı bitince kamerayı eski yerine al
     }
 }

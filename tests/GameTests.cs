@@ -5,7 +5,7 @@ using UnityEngine.InputSystem;
 using Xunit;
 using static Example;
 
-// The engine's state is static: these tests run one at a time, each on a new scene.
+// The engine is static: one test at a time, each on a new scene.
 public class GameTests
 {
     public GameTests() => Start();
@@ -137,9 +137,11 @@ public class GameTests
         var home = camera.localPosition;
         Diver(1).StartCoroutine(CameraShake.Instance.Shake(0.3f, 0.5f));
         Assert.False(camera.localPosition == home);
+        Play(0.1f);
+        Diver(2).StartCoroutine(CameraShake.Instance.Shake(0.3f, 0.5f));
         for (int frame = 0; frame < 17; frame++, Play(1 / 60f))
             Assert.True(Math.Abs(camera.localPosition.x) <= 0.5f && Math.Abs(camera.localPosition.y) <= 0.5f && camera.localPosition.z == -10);
-        Play(0.1f);
+        Play(0.2f);
         Assert.True(camera.localPosition == home);
     }
 }

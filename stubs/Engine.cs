@@ -11,7 +11,7 @@ public static class Engine
 {
     public static readonly List<GameObject> objects = new();
     internal static readonly List<IEnumerator> routines = new();
-    internal static readonly List<(MonoBehaviour, string, float)> timers = new();
+    internal static readonly List<(MonoBehaviour to, string message, float at)> timers = new();
     static readonly HashSet<(Collider2D, Collider2D)> contacts = new();
     static float fixedTime;
 
@@ -42,7 +42,7 @@ public static class Engine
             foreach (var m in All<MonoBehaviour>()) if (m.enabled) m.Send("Update");
             routines.RemoveAll(r => !r.MoveNext());
             foreach (var t in timers.ToList())
-                if (t.Item3 <= Time.time && timers.Remove(t)) t.Item1.Send(t.Item2);
+                if (t.at <= Time.time && timers.Remove(t)) t.to.Send(t.message);
             InputSystem.Keyboard.current.before = new(InputSystem.Keyboard.current.held);
             if (SceneManager.pending >= 0) Load(SceneManager.pending);
         }

@@ -6,7 +6,7 @@ public class CameraShake : MonoBehaviour
 public static CameraShake Instance; // Tüm scriptlerden erişebilmek için static kullanıyoruz.
 
     private Vector3 originalPos;
-    private int shakes; // running shakes
+    private int shakes;
 
     void Awake()
     {

@@ -33,7 +33,7 @@ public static class Engine
 
     public static void Run(float seconds)
     {
-        for (int frame = (int)MathF.Round(seconds * 60); frame > 0; frame--)
+        for (int frame = (int)MathF.Round(seconds / Time.deltaTime); frame > 0; frame--)
         {
             Time.time += Time.deltaTime;
             foreach (var m in All<MonoBehaviour>())

@@ -139,7 +139,7 @@ public class GameTests
         Assert.False(camera.localPosition == home);
         Play(0.1f);
         Diver(2).StartCoroutine(CameraShake.Instance.Shake(0.3f, 0.5f));
-        for (int frame = 0; frame < 17; frame++, Play(1 / 60f))
+        for (int frame = 0; frame < 17; frame++, Play(Time.deltaTime))
             Assert.True(Math.Abs(camera.localPosition.x) <= 0.5f && Math.Abs(camera.localPosition.y) <= 0.5f && camera.localPosition.z == -10);
         Play(0.2f);
         Assert.True(camera.localPosition == home);
